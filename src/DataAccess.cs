@@ -1072,6 +1072,7 @@ namespace DataAccessBlock
 				_conn.Close();
 				_conn.Dispose();
 				_Trans.Dispose();
+				_Trans = null;
 			}
 			catch(Exception exp)
 			{
@@ -1090,6 +1091,7 @@ namespace DataAccessBlock
 				_conn.Close();
 				_conn.Dispose();
 				_Trans.Dispose();
+				_Trans = null;
 			}
 			catch(Exception exp)
 			{
