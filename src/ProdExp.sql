@@ -1,0 +1,1 @@
+CREATE TABLE ProdExp (PrdExpInfo VARCHAR(255));
