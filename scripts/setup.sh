@@ -10,7 +10,7 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
 	DEBIAN_FRONTEND=noninteractive apt-get install -y -q $packages
 fi
 read -r version cluster <<< "$(pg_lsclusters -h | awk 'NR==1 {print $1, $2}')"
-pg_ctlcluster "$version" "$cluster" start 2>/dev/null || pg_lsclusters -h | grep -q online
+pg_ctlcluster "$version" "$cluster" start >/dev/null 2>&1 || pg_lsclusters -h | grep -q online
 as_postgres() { su postgres -c "psql -v ON_ERROR_STOP=1 -tAc \"$1\""; }
 [ "$(as_postgres "SELECT 1 FROM pg_roles WHERE rolname='dab'")" = 1 ] || as_postgres "CREATE ROLE dab LOGIN PASSWORD 'dab'"
 [ "$(as_postgres "SELECT 1 FROM pg_database WHERE datname='dab'")" = 1 ] || as_postgres "CREATE DATABASE dab OWNER dab"
