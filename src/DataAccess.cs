@@ -165,19 +165,19 @@ namespace DataAccessBlock
 		/// <summary>
 		/// Open Bracket for OLEDBProvdier Padding 
 		/// </summary>
-		private	string[] T_OLEPAD1 = new string[] {" SUBSTR('"," @SUBSTRING('"," @SUBSTRING('"," SUBSTR('"};
+		private	string[] T_OLEPAD1 = new string[] {" SUBSTR('"," @SUBSTRING('"," @SUBSTRING('"," SUBSTR('"," SUBSTR('"};
 		/// <summary>
 		/// String Close Bracket & Padding Count for OLEDBProvider Padding   
 		/// </summary>
-		private	 string[] T_OLEPAD2 = new string[] {"',1,","',1,","',1,","',1,"};
+		private	 string[] T_OLEPAD2 = new string[] {"',1,","',1,","',1,","',1,","',1,"};
 		/// <summary>
 		/// Open Bracket for OLEDBProvider Padding   
 		/// </summary>
-		private	 string[] T_OLEPAD3 = new string[] {"-LENGTH(","-@LENGTH(","-@LENGTH(","-LENGTH("};
+		private	 string[] T_OLEPAD3 = new string[] {"-LENGTH(","-@LENGTH(","-@LENGTH(","-LENGTH(","-LEN("};
 		/// <summary>
 		/// Close Bracket for OLEDBProvider Padding   
 		/// </summary>
-		private	 string[] T_OLEPAD4 = new string[] {"))","))","))","))"};
+		private	 string[] T_OLEPAD4 = new string[] {"))","))","))","))","))"};
 		private const string T_OLECOLJOIN = "||";
 		private const string T_SQLCOLJOIN = "+";
 		private const string T_SQLPAD1 = " substring('";
@@ -186,6 +186,10 @@ namespace DataAccessBlock
 		private const string T_SQLPAD4 = "))";
 		private string sPadstr = "";
 		private char nbsp2 = '\u00A0';
+		/// <summary>
+		/// Session settings run on each connection as it is opened
+		/// </summary>
+		private ArrayList _SessionStatements = new ArrayList();
 
 		#endregion 
 
@@ -240,7 +244,7 @@ namespace DataAccessBlock
 					if (iDBType > 0)
 						return T_OLEPAD1[iDBType - 1] + sNBSP + T_OLEPAD2[iDBType - 1] + sPadStrLen + T_OLEPAD3[iDBType - 1] + sPadstr + T_OLEPAD4[iDBType-1];
 					else
-						return T_OLEPAD1[iDBType - 1] + sNBSP + T_OLEPAD2[iDBType - 1] + sPadStrLen + T_OLEPAD3[iDBType - 1] + sPadstr + T_OLEPAD4[iDBType-1];
+						return T_OLEPAD1[0] + sNBSP + T_OLEPAD2[0] + sPadStrLen + T_OLEPAD3[0] + sPadstr + T_OLEPAD4[0];
 				}
 				else if (GetProvider() == "2")
 				{
@@ -252,7 +256,7 @@ namespace DataAccessBlock
 					if (iDBType > 0)
 						return T_OLEPAD1[iDBType - 1] + sNBSP + T_OLEPAD2[iDBType - 1] + sPadStrLen + T_OLEPAD3[iDBType - 1] + sPadstr + T_OLEPAD4[iDBType-1];
 					else
-						return T_OLEPAD1[iDBType - 1] + sNBSP + T_OLEPAD2[iDBType - 1] + sPadStrLen + T_OLEPAD3[iDBType - 1] + sPadstr + T_OLEPAD4[iDBType-1];
+						return T_OLEPAD1[0] + sNBSP + T_OLEPAD2[0] + sPadStrLen + T_OLEPAD3[0] + sPadstr + T_OLEPAD4[0];
 				}
 			}
 		}
@@ -403,14 +407,14 @@ namespace DataAccessBlock
 			if (_Provider == (int) Providers.OLEDB &&  _DBType == (int)OLE_DBType.DB2)
 			{
 				sSchemaName = GetSchema();
-				ExecuteNonQuery("set schema " + sSchemaName + ";",CommandType.Text);
+				_SessionStatements.Add("set schema " + sSchemaName + ";");
 			}
 			else if (_Provider == (int) Providers.ORACLE)
 			{
 				sSchemaName = GetSchema();
-				ExecuteNonQuery("ALTER SESSION SET CURRENT_SCHEMA = " + sSchemaName,CommandType.Text);
-				ExecuteNonQuery("ALTER SESSION SET NLS_SORT=BINARY_CI",CommandType.Text);
-                ExecuteNonQuery("ALTER SESSION SET NLS_COMP=LINGUISTIC",CommandType.Text);
+				_SessionStatements.Add("ALTER SESSION SET CURRENT_SCHEMA = " + sSchemaName);
+				_SessionStatements.Add("ALTER SESSION SET NLS_SORT=BINARY_CI");
+                _SessionStatements.Add("ALTER SESSION SET NLS_COMP=LINGUISTIC");
 			}
 
 		}
@@ -485,7 +489,7 @@ namespace DataAccessBlock
 				string[] Aconnstr = sconnstr.Split(';');
 				string sProvider = null;
 				sProvider = GetElementValue("Provider");
-				for (int i = 0 ; i < Aconnstr.GetUpperBound(0) ; i++)
+				for (int i = 0 ; i <= Aconnstr.GetUpperBound(0) ; i++)
 				{
 					string[] prop = Aconnstr[i].Split('=');
 					if (prop[0].ToLower() == "provider")
@@ -637,6 +641,20 @@ namespace DataAccessBlock
 		}
 
 		/// <summary>
+		/// Runs the session settings on the connection just opened
+		/// </summary>
+		private void SetSession()
+		{
+			foreach (string sStatement in _SessionStatements)
+			{
+				IDbCommand cmd = _conn.CreateCommand();
+				cmd.CommandText = sStatement;
+				cmd.ExecuteNonQuery();
+				cmd.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// Indicates whether a transaction is in progress
 		/// </summary>
 		private bool IsInTransaction()
@@ -702,6 +720,7 @@ namespace DataAccessBlock
 					_conn = GetConnection();
 					cmd.Connection = _conn;
 					_conn.Open();
+					SetSession();
 				}
 				if (param != null)
 				{
@@ -968,10 +987,11 @@ namespace DataAccessBlock
 			try
 			{
 				object oScalar = ExecuteScalar(sqlQuery,CmdType,null);
+				int iScalar;
 				if (_Provider == (int) Providers.ORACLE && oScalar != null)
 				{
-					if (oScalar.GetType().Equals(System.Type.GetType("System.Decimal")))
-						return int.Parse(oScalar.ToString() );
+					if (oScalar.GetType().Equals(System.Type.GetType("System.Decimal")) && int.TryParse(oScalar.ToString(),out iScalar))
+						return iScalar;
 					else
 						return oScalar;
 				}
@@ -1000,10 +1020,11 @@ namespace DataAccessBlock
 				PrepareCommand(dbCmd, sqlQuery, param);
 				object oScalar;
 				oScalar = dbCmd.ExecuteScalar();
+				int iScalar;
 				if (_Provider == (int) Providers.ORACLE && oScalar != null)
 				{
-					if (oScalar.GetType().Equals(System.Type.GetType("System.Decimal")))
-						return int.Parse(oScalar.ToString() );
+					if (oScalar.GetType().Equals(System.Type.GetType("System.Decimal")) && int.TryParse(oScalar.ToString(),out iScalar))
+						return iScalar;
 					else
 						return oScalar;
 				}
@@ -1033,6 +1054,7 @@ namespace DataAccessBlock
 			{
 				_conn = GetConnection();
 				_conn.Open();
+				SetSession();
 				_Trans = GetTransaction();
 			}
 			catch(Exception exp)
@@ -1051,6 +1073,7 @@ namespace DataAccessBlock
 			{
 				_conn = GetConnection();
 				_conn.Open();
+				SetSession();
 				if (_Provider == (int) Providers.ORACLE && Isolation == IsolationLevel.RepeatableRead)
 					Isolation = IsolationLevel.Serializable;
 				_Trans = GetTransaction(Isolation);

@@ -32,6 +32,8 @@ namespace DataAccessBlock.Tests
 		[InlineData("Provider=SQLOLEDB;Data Source=x;","1","2","||"," @SUBSTRING('","',1,5-@LENGTH(col))")]
 		[InlineData("Driver={PostgreSQL Unicode};","3",null,"||"," SUBSTR('","',1,5-LENGTH(col))")]
 		[InlineData("Server=x;","2",null,"+"," substring('","',1,5-LEN(col))")]
+		[InlineData("Provider=VFPOLEDB;Data Source=x;","1","5","||"," SUBSTR('","',1,5-LEN(col))")]
+		[InlineData("Driver={PostgreSQL Unicode};","3","0","||"," SUBSTR('","',1,5-LENGTH(col))")]
 		public void SqlFragmentsFollowProvider(string sConnString, string sProvider, string sDBType, string sJoin, string sPadStart, string sPadEnd)
 		{
 			using (new Config(sConnString,sProvider,sDBType))
