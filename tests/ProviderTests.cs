@@ -62,14 +62,14 @@ namespace DataAccessBlock.Tests
 			using (new Config(sOracle,"4"))
 			{
 				DataAccess da = new DataAccess();
-				DataTable dt = da.Fill("SELECT ISNULL(a,0), getdate(), dateadd(day,1,d) FROM t WHERE a = ?",CommandType.Text,JobTests.Params("x")).Tables[0];
+				DataTable dt = da.Fill("SELECT ISNULL(a,0), getdate(), dateadd(day,1,d) FROM t WHERE a = ?",CommandType.Text,PostgreSqlTests.Params("x")).Tables[0];
 				Assert.Equal("SELECT NVL(a,0), SYSDATE, dateadd('dd',1,d) FROM t WHERE a = :p0",dt.Rows[0]["CommandText"]);
 
 				DataSet ds = da.Fill("SELECT 1 FROM a; SELECT 2 FROM b",CommandType.Text);
 				Assert.Equal(new string[] { "Table1", "Table2" },new string[] { ds.Tables[0].TableName, ds.Tables[1].TableName });
 				Assert.Equal(" SELECT 2 FROM b",ds.Tables[1].Rows[0]["CommandText"]);
 
-				foreach (ArrayList param in new ArrayList[] { JobTests.Params(), JobTests.Params(1,2) })
+				foreach (ArrayList param in new ArrayList[] { PostgreSqlTests.Params(), PostgreSqlTests.Params(1,2) })
 				{
 					Exception exp = Assert.Throws<Exception>(() => da.Fill("SELECT a FROM t WHERE a = ?",CommandType.Text,param));
 					Assert.Contains("No. of Parameter not matching supplied values..",exp.Message);
@@ -80,7 +80,7 @@ namespace DataAccessBlock.Tests
 		[Fact]
 		public void FailedFillShowsQueryWithValues()
 		{
-			Exception exp = Assert.Throws<Exception>(() => new DataAccess().Fill("SELECT a FROM NoSuchTable WHERE a = ? AND b = ?",CommandType.Text,JobTests.Params(1,"x")));
+			Exception exp = Assert.Throws<Exception>(() => new DataAccess().Fill("SELECT a FROM NoSuchTable WHERE a = ? AND b = ?",CommandType.Text,PostgreSqlTests.Params(1,"x")));
 			Assert.StartsWith("DAB.Fill->",exp.Message);
 			Assert.EndsWith(":QUERY:SELECT a FROM NoSuchTable WHERE a = @p0=1 AND b = @p1=x:ENDQUERY:",exp.Message);
 		}

@@ -6,20 +6,20 @@ using Xunit;
 namespace DataAccessBlock.Tests
 {
 	/// <summary>
-	/// One test a job, on PostgreSQL through ODBC with the shipped config.
+	/// Fill, ExecuteNonQuery, ExecuteScalar, transactions, ENCUtil and CheckExpire on PostgreSQL through ODBC with the shipped config.
 	/// </summary>
-	public class JobTests : IDisposable
+	public class PostgreSqlTests : IDisposable
 	{
-		public JobTests()
+		public PostgreSqlTests()
 		{
 			DataAccess da = new DataAccess();
-			da.ExecuteNonQuery("CREATE TABLE JobTest (Id INT, Name VARCHAR(20))",CommandType.Text);
-			da.ExecuteNonQuery("INSERT INTO JobTest VALUES (1,'a'),(2,'b')",CommandType.Text);
+			da.ExecuteNonQuery("CREATE TABLE TestRows (Id INT, Name VARCHAR(20))",CommandType.Text);
+			da.ExecuteNonQuery("INSERT INTO TestRows VALUES (1,'a'),(2,'b')",CommandType.Text);
 		}
 
 		public void Dispose()
 		{
-			new DataAccess().ExecuteNonQuery("DROP TABLE JobTest",CommandType.Text);
+			new DataAccess().ExecuteNonQuery("DROP TABLE TestRows",CommandType.Text);
 		}
 
 		public static ArrayList Params(params object[] aValues)
@@ -32,13 +32,13 @@ namespace DataAccessBlock.Tests
 
 		private static int Count(DataAccess da)
 		{
-			return Convert.ToInt32(da.ExecuteScalar("SELECT COUNT(*) FROM JobTest",CommandType.Text));
+			return Convert.ToInt32(da.ExecuteScalar("SELECT COUNT(*) FROM TestRows",CommandType.Text));
 		}
 
 		[Fact]
 		public void FillTakesParameters()
 		{
-			DataTable dt = new DataAccess().Fill("SELECT Name FROM JobTest WHERE Id = ? OR Name = ? ORDER BY Id",CommandType.Text,Params(2,"z")).Tables[0];
+			DataTable dt = new DataAccess().Fill("SELECT Name FROM TestRows WHERE Id = ? OR Name = ? ORDER BY Id",CommandType.Text,Params(2,"z")).Tables[0];
 			Assert.Single(dt.Rows);
 			Assert.Equal("b",dt.Rows[0]["Name"]);
 		}
@@ -47,8 +47,8 @@ namespace DataAccessBlock.Tests
 		public void ExecuteNonQueryChangesRows()
 		{
 			DataAccess da = new DataAccess();
-			Assert.Equal(1,da.ExecuteNonQuery("UPDATE JobTest SET Name = ? WHERE Id = ?",CommandType.Text,Params("c",1)));
-			Assert.Equal("c",da.ExecuteScalar("SELECT Name FROM JobTest WHERE Id = 1",CommandType.Text));
+			Assert.Equal(1,da.ExecuteNonQuery("UPDATE TestRows SET Name = ? WHERE Id = ?",CommandType.Text,Params("c",1)));
+			Assert.Equal("c",da.ExecuteScalar("SELECT Name FROM TestRows WHERE Id = 1",CommandType.Text));
 		}
 
 		[Fact]
@@ -62,12 +62,12 @@ namespace DataAccessBlock.Tests
 		{
 			DataAccess da = new DataAccess();
 			da.BeginTransaction();
-			da.ExecuteNonQuery("INSERT INTO JobTest VALUES (3,'c')",CommandType.Text);
+			da.ExecuteNonQuery("INSERT INTO TestRows VALUES (3,'c')",CommandType.Text);
 			da.CommitTransaction();
 			Assert.Equal(3,Count(da));
 
 			da.BeginTransaction(IsolationLevel.ReadCommitted);
-			da.ExecuteNonQuery("DELETE FROM JobTest",CommandType.Text);
+			da.ExecuteNonQuery("DELETE FROM TestRows",CommandType.Text);
 			Assert.Equal(0,Count(da));
 			Assert.Equal(3,Count(new DataAccess()));
 			da.RollbackTrans();
