@@ -185,7 +185,7 @@ namespace DataAccessBlock
 		private const string T_SQLPAD3 = "-LEN(";
 		private const string T_SQLPAD4 = "))";
 		private string sPadstr = "";
-		private char nbsp2 = '\u00A0';
+		private char cNBSP = '\u00A0';
 		/// <summary>
 		/// Session settings run on each connection as it is opened
 		/// </summary>
@@ -235,7 +235,7 @@ namespace DataAccessBlock
 			set { sPadStrLen = value; }
 			get
 			{
-				string sNBSP = new string(nbsp2,Convert.ToInt32(sPadStrLen));
+				string sNBSP = new string(cNBSP,Convert.ToInt32(sPadStrLen));
 
 				string sProvider = GetProvider();
 				if (sProvider == "1")
@@ -926,7 +926,7 @@ namespace DataAccessBlock
 		/// <returns>DataSet</returns>
 		public DataSet Fill(string sqlQuery,CommandType CmdType,ArrayList param)
 		{
-			string str = sqlQuery;
+			string sGivenQuery = sqlQuery;
 			IDbCommand dbCmd = GetCommand();
 			try
 			{
@@ -937,12 +937,12 @@ namespace DataAccessBlock
 				int i=0;
 				if (_Provider == (int)Providers.ORACLE  && allquerys.Length > 1)
 				{
-					foreach (string tmp in allquerys)
+					foreach (string sStatement in allquerys)
 					{
-						if (tmp.Trim() != "")
+						if (sStatement.Trim() != "")
 						{
 							i++;
-							DataTable dt = Fill(tmp,CommandType.Text).Tables[0].Copy();
+							DataTable dt = Fill(sStatement,CommandType.Text).Tables[0].Copy();
 							dt.TableName = "Table" + i.ToString();
 							ds.Tables.Add(dt);
 						}
@@ -961,8 +961,8 @@ namespace DataAccessBlock
 			}
 			catch(Exception exp)
 			{
-				str = PrepareCommandTextForError(str,param);
-				throw new Exception("DAB.Fill->" + exp.Message + str ,exp);
+				sGivenQuery = PrepareCommandTextForError(sGivenQuery,param);
+				throw new Exception("DAB.Fill->" + exp.Message + sGivenQuery ,exp);
 			}
 			finally
 			{
